@@ -26,10 +26,11 @@ public class FoodStore_UIController : MonoBehaviour
 
     public void ClickFoodButton(GameObject sender)
     {
-        // Static so the pick-food scene can read which category was opened after the scene change.
-        CurrentPage = sender.name;
+        // The pick-food scene reads the opened category from DALPetInfo.CurrentPage after the scene
+        // change.
+        DAL.DALPetInfo.CurrentPage = sender.name;
 
-        print(CurrentPage);
+        print(DAL.DALPetInfo.CurrentPage);
 
         SceneChangerBehaviourScript.GotoScene("Scene_PickFood", true);
     }

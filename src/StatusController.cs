@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using AN_MiniJSON;
 using DAL;
 using I2.Loc;
 
@@ -132,9 +131,7 @@ void CaluateAndScheduleNotification() {
             S_hunger.CalMinutesToAlertValue(), 
             S_happy.CalMinutesToAlertValue()
         };
-        // This log labels the values in a different order from the array, which holds sleep,
-        // hunger, happiness.
-        print("minutes2wanteat:" + minutes2AlertValueArr[0] + " minutes2wantsleep:" + minutes2AlertValueArr[1] + " minutes2nothappy:" + minutes2AlertValueArr[2]);
+        print("minutes2wantsleep:" + minutes2AlertValueArr[0] + " minutes2wanteat:" + minutes2AlertValueArr[1] + " minutes2nothappy:" + minutes2AlertValueArr[2]);
         int min2AlertValueIndex = 0;
         for (int i = 1; i < minutes2AlertValueArr.Length; ++i) {
             if (minutes2AlertValueArr[i] < minutes2AlertValueArr[min2AlertValueIndex]) {
@@ -142,14 +139,12 @@ void CaluateAndScheduleNotification() {
             }
         }
         print("min is " + min2AlertValueIndex + " v:" + minutes2AlertValueArr[min2AlertValueIndex]);
-        // These keys do not match the array order: index 0 is sleep but maps to "Wanteat", and
-        // index 1 is hunger but maps to "Wantsleep".
         switch (min2AlertValueIndex) {
         case 0:
-            notifyKey = "Wanteat";
+            notifyKey = "Wantsleep";
             break;
         case 1:
-            notifyKey = "Wantsleep";
+            notifyKey = "Wanteat";
             break;
         case 2:
             notifyKey = "Nothappy";
@@ -184,6 +179,7 @@ void CaluateAndScheduleNotification() {
             seconds = kv.seconds;
         }
     }
+    AN_NotificationProxy.ScheduleLocalNotification(petName, message, seconds);
 }
 
 void ClearNotification() {

@@ -298,17 +298,16 @@ public class UIStatusController : MonoBehaviour
             P_EatingDegreeBg.fillAmount = EatingDegree;
         }
 
-        // Each bar here takes the degree computed from the status shown in its name: the shower
-        // bar shows beauty and the beauty bar shows clean. The threshold check further down pairs
-        // the shower bar with clean and the beauty bar with beauty.
-        P_ShowerDegree.value = BeautyDegree;
-        if (BeautyDegree >= 0.02f)
+        // Each bar takes the degree of the status in its name, as the threshold check further
+        // down pairs them: the shower bar shows clean and the beauty bar shows beauty.
+        P_ShowerDegree.value = ShowerDegree;
+        if (ShowerDegree >= 0.02f)
         {
-            P_ShowerDegreeBg.fillAmount = BeautyDegree + 0.02f;
+            P_ShowerDegreeBg.fillAmount = ShowerDegree + 0.02f;
         }
         else
         {
-            P_ShowerDegreeBg.fillAmount = BeautyDegree;
+            P_ShowerDegreeBg.fillAmount = ShowerDegree;
         }
 
 
@@ -322,14 +321,14 @@ public class UIStatusController : MonoBehaviour
             P_SleepDegreeBg.fillAmount = SleepDegree;
         }
 
-        p_BeaytyDegree.value = ShowerDegree;
-        if (ShowerDegree >= 0.02f)
+        p_BeaytyDegree.value = BeautyDegree;
+        if (BeautyDegree >= 0.02f)
         {
-            p_BeaytyDegreeBg.fillAmount = ShowerDegree + 0.02f;
+            p_BeaytyDegreeBg.fillAmount = BeautyDegree + 0.02f;
         }
         else
         {
-            p_BeaytyDegreeBg.fillAmount = ShowerDegree;
+            p_BeaytyDegreeBg.fillAmount = BeautyDegree;
         }
 
         ShowExperienceDegree();

@@ -117,7 +117,7 @@ namespace DAL
         {
             // There is no check on the sign of dn, so a negative value lowers the balance here.
             s_m_coinCount += dn;
-            s_m_coinCountTotal += 520;
+            s_m_coinCountTotal += dn;
             Save();
             return dn;
         }
