@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using LitJson;
-using UnityEngine;
 
 namespace Model
 {
@@ -22,11 +20,7 @@ namespace Model
         /// </summary>
         public static List<MRGrade> GetList()
         {
-            if (s_m_list == null)
-            {
-                s_m_list = JsonMapper.ToObject<List<MRGrade>>(Resources.Load<TextAsset>("json/grade").text);
-            }
-            return s_m_list;
+            return MRTable.Read(ref s_m_list, "grade");
         }
     }
 }

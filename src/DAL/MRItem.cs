@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using LitJson;
-using UnityEngine;
 
 namespace Model
 {
@@ -29,11 +27,7 @@ namespace Model
         /// </summary>
         public static List<MRItem> GetList()
         {
-            if (s_m_list == null)
-            {
-                s_m_list = JsonMapper.ToObject<List<MRItem>>(Resources.Load<TextAsset>("json/item").text);
-            }
-            return s_m_list;
+            return MRTable.Read(ref s_m_list, "item");
         }
     }
 }

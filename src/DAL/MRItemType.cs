@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using LitJson;
-using UnityEngine;
 
 namespace Model
 {
@@ -24,11 +22,7 @@ namespace Model
         /// </summary>
         public static List<MRItemType> GetList()
         {
-            if (s_m_list == null)
-            {
-                s_m_list = JsonMapper.ToObject<List<MRItemType>>(Resources.Load<TextAsset>("json/itemType").text);
-            }
-            return s_m_list;
+            return MRTable.Read(ref s_m_list, "itemType");
         }
     }
 }

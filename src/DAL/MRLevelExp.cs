@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using LitJson;
-using UnityEngine;
 
 namespace Model
 {
@@ -18,11 +16,7 @@ namespace Model
         /// </summary>
         public static List<MRLevelExp> GetList()
         {
-            if (s_m_list == null)
-            {
-                s_m_list = JsonMapper.ToObject<List<MRLevelExp>>(Resources.Load<TextAsset>("json/levelExp").text);
-            }
-            return s_m_list;
+            return MRTable.Read(ref s_m_list, "levelExp");
         }
     }
 }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using LitJson;
-using UnityEngine;
 
 namespace Model
 {
@@ -28,11 +26,7 @@ namespace Model
         /// </summary>
         public static List<MRStatus> GetList()
         {
-            if (s_m_list == null)
-            {
-                s_m_list = JsonMapper.ToObject<List<MRStatus>>(Resources.Load<TextAsset>("json/status").text);
-            }
-            return s_m_list;
+            return MRTable.Read(ref s_m_list, "status");
         }
     }
 }
