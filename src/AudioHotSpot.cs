@@ -35,11 +35,21 @@ public class AudioHotSpot : MonoBehaviour {
         if (GetComponent<AudioSource>().isPlaying) {
             return;
         }
-        s_m_dict.Remove(name);
+        Unregister();
     }
 
     void OnDisable() {
-        s_m_dict.Remove(name);
+        Unregister();
+    }
+
+    /// <summary>
+    /// Drops this spot's entry only, so a silent spot leaves the one of the same name that plays.
+    /// </summary>
+    void Unregister() {
+        AudioHotSpot playing;
+        if (s_m_dict.TryGetValue(name, out playing) && playing == this) {
+            s_m_dict.Remove(name);
+        }
     }
 
     void Click()
