@@ -39,14 +39,13 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
 
-        /// <summary>Plays for the clip's length, or for ever when looping.</summary>
+        /// <summary>Plays for the clip's length.</summary>
         public bool isPlaying
         {
-            get { return m_playing && clip != null && (loop || Time.time - m_startTime < clip.length); }
+            get { return m_playing && clip != null && Time.time - m_startTime < clip.length; }
         }
 
         public void Play()
@@ -66,10 +65,10 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
-        public void Play() { isPlaying = true; particleCount = 1; }
+        public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }
-        public void Clear() { particleCount = 0; }
+        /// <summary>No particles are made, so there are none to clear.</summary>
+        public void Clear() { }
     }
 
     public class Light : Behaviour

@@ -27,7 +27,6 @@ namespace UnityEngine
         public Vector3 point { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Collider : Component

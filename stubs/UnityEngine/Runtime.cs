@@ -77,12 +77,11 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public static class Input
     {
@@ -105,7 +104,7 @@ namespace UnityEngine
         public float length { get; internal set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     /// <summary>A texture with a size only: there is no renderer to read pixels from.</summary>
     public class Texture2D : Object

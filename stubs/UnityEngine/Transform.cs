@@ -66,7 +66,5 @@ namespace UnityEngine
         public Transform FindChild(string path) { return Find(path); }
 
         public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
-
-        public Vector3 TransformPoint(Vector3 p) { return position + p; }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
@@ -111,7 +110,6 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
         public static Color white { get { return new Color(1, 1, 1, 1); } }
         public static Color black { get { return new Color(0, 0, 0, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
         public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
 
@@ -135,14 +133,8 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-        public static float Abs(float f) { return Math.Abs(f); }
-        public static float Min(float a, float b) { return a < b ? a : b; }
-        public static float Max(float a, float b) { return a > b ? a : b; }
-        public static bool Approximately(float a, float b) { return Math.Abs(a - b) < 1e-6f * Math.Max(1f, Math.Max(Math.Abs(a), Math.Abs(b))); }
     }
 
     public static class Random
@@ -151,6 +143,5 @@ namespace UnityEngine
         /// <summary>An int from min up to max, exclusive.</summary>
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
         public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
-        public static float value { get { return (float)s_random.NextDouble(); } }
     }
 }
