@@ -21,6 +21,7 @@ public static class Game
 
     public static void Fresh(string scene = "LivingRoom_Scene")
     {
+        while (!SceneChangerBehaviourScript.IsSceneHistroyEmpty()) SceneChangerBehaviourScript.Back();
         EngineHost.Reset(scene);
         foreach (string f in Directory.GetFiles(Application.persistentDataPath)) File.Delete(f);
         string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff");
@@ -40,11 +41,9 @@ public static class Game
         DALPetInfo.SetMoving(false);
         DALPetInfo.SetSitSoFa(false);
         DALPetInfo.SetIsToOtherScene(false);
-        while (!SceneChangerBehaviourScript.IsSceneHistroyEmpty()) SceneChangerBehaviourScript.Back();
         Commondata.interstitial_count = 0;
         Commondata.interstitial_max_count = 2;
         UplevelController.NewLevelUp = false;
-        EngineHost.Reset(scene);
     }
 
     /// <summary>A new object holding a new component of type T.</summary>
