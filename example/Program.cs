@@ -20,6 +20,9 @@ static class Program
         GameObject loading = new GameObject("LoadingGameScene");
         LoadingGameScene loader = loading.AddComponent<LoadingGameScene>();
         loader.mLoadingProgressBar = new GameObject("ProgressBar").AddComponent<UISlider>();
+        // Every room holds a SaveGameInfor, which records the room for the next start.
+        foreach (string room in new[] { "LivingRoom_Scene", "DiningRoom_Scene", "BedRoom_Scene", "CleanRoom_Scene", "CloakRoom_Scene", "MakeUpRoom_Scene" })
+            EngineHost.RegisterScene(room, () => new GameObject("SaveGameInfor").AddComponent<SaveGameInfor>());
 
         // The loading bar runs to 1 before the saved scene, or the living room, opens.
         for (int i = 0; i < 300 && SceneManager.GetActiveScene().name == "Loading_Scene"; i++)
@@ -38,6 +41,9 @@ static class Program
             Console.WriteLine("> " + (EngineHost.Labels.Count > 0 ? EngineHost.Labels[0] : string.Empty));
             EngineHost.Step();
         }
+        // The player leaves with the back key (Escape) for a frame; then the engine quits.
+        EngineHost.HeldKeys.Add(KeyCode.Escape);
+        EngineHost.Step();
         EngineHost.SendToAll("OnApplicationQuit");
     }
 }

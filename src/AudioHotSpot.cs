@@ -35,21 +35,11 @@ public class AudioHotSpot : MonoBehaviour {
         if (GetComponent<AudioSource>().isPlaying) {
             return;
         }
-        Unregister();
+        if (s_m_dict.GetValueOrDefault(name) == this) s_m_dict.Remove(name);
     }
 
     void OnDisable() {
-        Unregister();
-    }
-
-    /// <summary>
-    /// Drops this spot's entry only, so a silent spot leaves the one of the same name that plays.
-    /// </summary>
-    void Unregister() {
-        AudioHotSpot playing;
-        if (s_m_dict.TryGetValue(name, out playing) && playing == this) {
-            s_m_dict.Remove(name);
-        }
+        if (s_m_dict.GetValueOrDefault(name) == this) s_m_dict.Remove(name);
     }
 
     void Click()

@@ -31,7 +31,8 @@ public class CoinsEarnerController : MonoBehaviour {
 	public CoinsEarnerController() {
 	}
 
-    static private bool s_m_inited = false;
+    // Per controller: each room's controller takes its own baseline once, when it becomes the singleton.
+    private bool s_m_inited = false;
     /// <summary>
     /// Found lazily in the scene and initialised on first access; throws if no
     /// CoinsEarnerController exists in the scene.

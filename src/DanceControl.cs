@@ -42,13 +42,6 @@ public class DanceControl : MonoBehaviour {
         m_girl.SetGirlDanceAnimation(state);
     }
 
-    /// <summary>
-    /// For the dance's button: the girl plays her miss.
-    /// </summary>
-    public void Miss() {
-        m_girl.PlayMiss();
-    }
-
     public DanceState GetCurrentState() {
         return m_state;
     }

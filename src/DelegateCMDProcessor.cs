@@ -15,7 +15,6 @@ public static class DelegateCMDProcessor
     /// </summary>
     public static string M(string cmd, string operand)
     {
-        Load();
         return DALPetInfo.GetString() + "\n" + DALPetExp.GetString() + "\n" + DALPetStatus.GetString();
     }
 
@@ -24,7 +23,6 @@ public static class DelegateCMDProcessor
     /// </summary>
     public static string ex(string cmd, string operand)
     {
-        Load();
         string[] args = Args(operand);
         if (args.Length > 0)
         {
@@ -43,7 +41,6 @@ public static class DelegateCMDProcessor
     /// </summary>
     public static string Pet(string cmd, string operand)
     {
-        Load();
         string name = operand.Trim();
         if (name.Length > 0)
         {
@@ -57,7 +54,6 @@ public static class DelegateCMDProcessor
     /// </summary>
     public static string ListItem(string cmd, string operand)
     {
-        Load();
         string[] args = Args(operand);
         List<DALPetItem> list = DALPetItem.AllList();
         if (args.Length > 0)
@@ -82,7 +78,6 @@ public static class DelegateCMDProcessor
     /// </summary>
     public static string BuyItem(string cmd, string operand)
     {
-        Load();
         string[] args = Args(operand);
         DALPetItem pi = FindItem(args);
         if (pi == null)
@@ -107,7 +102,6 @@ public static class DelegateCMDProcessor
     /// </summary>
     public static string EatItem(string cmd, string operand)
     {
-        Load();
         string[] args = Args(operand);
         DALPetItem pi = FindItem(args);
         if (pi == null)
@@ -131,7 +125,6 @@ public static class DelegateCMDProcessor
     /// </summary>
     public static string ActiveItem(string cmd, string operand)
     {
-        Load();
         string[] args = Args(operand);
         DALPetItem pi = FindItem(args);
         if (pi == null)
@@ -146,7 +139,6 @@ public static class DelegateCMDProcessor
     /// </summary>
     public static string DASM(string cmd, string operand)
     {
-        Load();
         string[] args = Args(operand);
         float v = 1;
         if (args.Length > 0 && !ParseNumber(args[0], out v))
@@ -165,7 +157,6 @@ public static class DelegateCMDProcessor
     /// </summary>
     public static string USED(string cmd, string operand)
     {
-        Load();
         string[] args = Args(operand);
         Dictionary<string, double> dict = new Dictionary<string, double>();
         for (int i = 0; i < args.Length; i += 2)
@@ -197,16 +188,6 @@ public static class DelegateCMDProcessor
         }
         SceneManager.LoadScene(scene);
         return "loading scene '" + scene + "'";
-    }
-
-    /// <summary>
-    ///  Loads the data layer first, so a change is not overwritten by the first read of a file.
-    /// </summary>
-    private static void Load()
-    {
-        DALPetInfo.Load();
-        DALPetExp.Load();
-        DALPetStatus.Load();
     }
 
     private static string[] Args(string operand)

@@ -6,27 +6,29 @@ using System.Collections;
 /// </summary>
 public class FadeIn : MonoBehaviour {
     /// <summary>
-    /// The full-screen cover, such as a black UISprite; hidden when no fade runs.
+    /// The full-screen cover, such as a black UISprite, kept hidden: each fade shows a copy of it.
     /// </summary>
     public UIWidget Cover;
 
     /// <summary>
-    /// Shows the cover at full alpha and fades it out over the given seconds, then hides it.
+    /// Shows a copy of the cover at full alpha, kept through a scene load, and fades it out over the
+    /// given seconds, then destroys it.
     /// </summary>
     public void StartFadeIn(float seconds) {
-        StopAllCoroutines();
-        StartCoroutine(Fade(seconds));
+        GameObject cover = Instantiate(Cover.gameObject);
+        DontDestroyOnLoad(cover);
+        cover.SetActive(true);
+        cover.AddComponent<FadeIn>().StartCoroutine(Fade(cover.GetComponent<UIWidget>(), seconds));
     }
 
-    IEnumerator Fade(float seconds) {
-        Cover.gameObject.SetActive(true);
-        Cover.alpha = 1f;
+    static IEnumerator Fade(UIWidget cover, float seconds) {
+        cover.alpha = 1f;
         float passed = 0f;
         while (passed < seconds) {
             yield return null;
             passed += Time.deltaTime;
-            Cover.alpha = 1f - Mathf.Clamp01(passed / seconds);
+            cover.alpha = 1f - Mathf.Clamp01(passed / seconds);
         }
-        Cover.gameObject.SetActive(false);
+        Destroy(cover.gameObject);
     }
 }

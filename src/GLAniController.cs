@@ -44,11 +44,6 @@ public class GLAniController : MonoBehaviour {
         }
     }
 
-    void Awake () {
-        // Lets a scene run on its own, without InitController.
-        Init();
-    }
-
 	void Update () {
         if (m_backToIdle && Ani.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1) {
             MStartIdleAnimation();

@@ -20,10 +20,6 @@ public class TipBombBoxScirpt : MonoBehaviour {
         instace = this;
     }
 
-    void OnDestroy () {
-        instace = null;
-    }
-
     public void PanelShowEat(bool force) {
         ShowPanel(PanelEat, force);
     }

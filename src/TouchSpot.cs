@@ -35,11 +35,6 @@ public class TouchSpot : MonoBehaviour {
         s_m_spotDict = JsonMapper.ToObject<Dictionary<string, Spot>>(content.text);
     }
 
-	void Start () {
-        // Lets a scene run on its own, without InitController.
-        Init();
-	}
-
     public void Click() {
         DALEvent ev = DALEvent.E_Touch(name);
         if (ev != null) {

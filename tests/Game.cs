@@ -17,6 +17,9 @@ public static class Game
     static Game()
     {
         EngineHost.PersistentDataPath = SaveDir;
+        // The tables InitController loads at boot.
+        GLAniController.Init();
+        TouchSpot.Init();
     }
 
     public static void Fresh(string scene = "LivingRoom_Scene")

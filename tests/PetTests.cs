@@ -188,15 +188,23 @@ public class PetTests
         var fade = Game.Make<FadeIn>("SleepSceneModifier");
         fade.Cover = Game.Make<UIWidget>("cover");
         fade.Cover.gameObject.SetActive(false);
+        var door = Game.Make<SceneChangerBehaviourScript>("door");
+        door._SceneName = "BedRoom_Scene";
+        Game.Tappable(door.gameObject, "OPenScene", 200, 0, 1);
         DALPetInfo.SetSleeping(true);
         EngineHost.Tap(7, 0);
         Game.Frames(1);
         Assert.Equal(Vector3.zero, g.transform.position);
-        g.SetGirlToOtherScene("BedRoom_Scene");
-        Assert.True(fade.Cover.gameObject.activeSelf);
-        Assert.Equal(1f, fade.Cover.alpha);
-        Game.Frames(1);
+        EngineHost.Tap(200, 0);
         Assert.Equal("BedRoom_Scene", SceneManager.GetActiveScene().name);
+        // The fade goes on in the new room, then its cover is gone.
+        var cover = GameObject.Find("cover(Clone)").GetComponent<UIWidget>();
+        Assert.InRange(cover.alpha, 0.9f, 1f);
+        Game.Frames(44);
+        Assert.True(cover.alpha > 0);
+        Game.Frames(3);
+        Assert.True(cover == null);
+        Assert.Empty(Object.FindObjectsOfType<UIWidget>());
     }
 
     [Fact]
@@ -302,7 +310,7 @@ public class PetTests
         Assert.InRange(Anim(ani).normalizedTime, 0.2f, 0.35f);
 
         float at = Anim(ani).normalizedTime;
-        dc.Miss();
+        Object.FindObjectOfType<DanceGirl>().PlayMiss();
         Assert.True(Anim(ani).IsName("Miss"));
         EngineHost.Run(1.1f);
         Assert.True(Anim(ani).IsName("Dance1"));

@@ -211,18 +211,17 @@ public class StatusTests
         Assert.Empty(UM_ShareUtility.Shared);
         Game.Frames(1);
         Assert.Equal(1280, Assert.Single(UM_ShareUtility.Shared).texture.width);
-        Assert.True(fade.Cover.gameObject.activeSelf);
+        var cover = GameObject.Find("Cover(Clone)").GetComponent<UISprite>();
         Game.Frames(15);
-        Assert.InRange(fade.Cover.alpha, 0.4f, 0.6f);
+        Assert.InRange(cover.alpha, 0.4f, 0.6f);
         Game.Frames(16);
-        Assert.False(fade.Cover.gameObject.activeSelf);
+        Assert.True(cover == null);
     }
 
     // Job 6: coins from status rises.
     static CoinsEarnerController Earner()
     {
         CoinsEarnerController c = M<CoinsEarnerController>();
-        c.LastStatusValues = DALPetStatus.AllList().Select(s => s.GetValue()).ToArray();
         Game.Frames(1);
         return c;
     }
@@ -241,6 +240,14 @@ public class StatusTests
         Assert.False(CoinsEarnerController.IsEarned());
         CoinsEarnerController.AddCoins(4);
         Assert.Equal(4, CoinsEarnerController.ExtractCoins());
+
+        // The next room's controller takes its own baseline and pays for a rise there.
+        EngineHost.RegisterScene("BedRoom_Scene", () => M<CoinsEarnerController>());
+        SceneManager.LoadScene("BedRoom_Scene");
+        Game.Frames(2);
+        Game.Status("S_clean").AddValue(12);
+        Game.Frames(31);
+        Assert.Equal(3, CoinsEarnerController.ExtractCoins());
     }
 
     [Fact]

@@ -25,11 +25,6 @@ namespace DB
         /// </summary>
         public static void SaveConfig(string path, JsonData data)
         {
-            string dir = Path.GetDirectoryName(path);
-            if (!string.IsNullOrEmpty(dir))
-            {
-                Directory.CreateDirectory(dir);
-            }
             File.WriteAllText(path, data.ToJson());
         }
     }
