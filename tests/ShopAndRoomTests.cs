@@ -26,7 +26,6 @@ public class ShopAndRoomTests
         Game.Fresh("Scene_FoodStore");
         var pages = new Dictionary<string, GameObject>();
         UIPanel view = null;
-        UICenterOnChild center = null;
         GameObject bg = null;
         PickFood_PageSlider slider = null;
         EngineHost.RegisterScene("Scene_PickFood", () =>
@@ -35,7 +34,7 @@ public class ShopAndRoomTests
             view.width = 720;
             view.height = 1280;
             GameObject grid = Game.Make<UIWrapContent>("Grid", view.gameObject).gameObject;
-            center = grid.AddComponent<UICenterOnChild>();
+            grid.AddComponent<UICenterOnChild>();
             int i = 0;
             foreach (string id in new[] { "T_food_fruit", "T_food_cake" })
             {
@@ -67,8 +66,8 @@ public class ShopAndRoomTests
         Assert.Equal("Scene_PickFood", SceneManager.GetActiveScene().name);
         EngineHost.Run(0.3f);
         Assert.Empty(EngineHost.Exceptions);
-        // The pick-food scene reads the category from DALPetInfo.CurrentPage.
-        Assert.Same(pages["T_food_cake"], center.centeredObject);
+        // The pick-food scene reads the category from DALPetInfo.CurrentPage: its page is centred.
+        Assert.Equal(0f, pages["T_food_cake"].transform.position.x, 1);
         Assert.Equal(-720f, view.transform.localPosition.x, 1);
         Assert.False(bg.activeSelf);
         GameObject cakeLock = pages["T_food_cake"].transform.Find("Locked").gameObject;
@@ -77,7 +76,8 @@ public class ShopAndRoomTests
         Assert.False(pages["T_food_fruit"].transform.Find("Locked").gameObject.activeSelf);
 
         slider.Click();
-        Assert.Same(pages["T_food_fruit"], center.centeredObject);
+        Game.Frames(1);
+        Assert.Equal(0f, pages["T_food_fruit"].transform.position.x, 1);
     }
 
     [Fact]
@@ -194,7 +194,7 @@ public class ShopAndRoomTests
         Assert.Equal(0, apple.GetBoughtCount());
         Game.Frames(2);
         Assert.Equal(1, grid.transform.childCount);
-        Assert.Equal("Item 0_NoFood(Clone)", grid.transform.GetChild(0).name);
+        Assert.NotNull(grid.transform.Find("Item 0_NoFood(Clone)"));
     }
 
     [Fact]

@@ -1,6 +1,6 @@
-// Stand-in for NGUI's event side (UIEventListener, UICamera): NGUI's OnClick and OnPress messages,
-// sent by the host with SendMessage, reach the listener's delegates; UICamera.Raycast finds the UI
-// collider under a screen point.
+// Stand-in for NGUI's event side (UIEventListener, UICamera): NGUI's OnClick message, sent by the
+// host with SendMessage, reaches the listener's onClick; UICamera.Raycast finds the UI collider under
+// a screen point.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -12,8 +12,6 @@ public class UIEventListener : MonoBehaviour
     public BoolDelegate onPress;
 
     void OnClick() { onClick?.Invoke(gameObject); }
-
-    void OnPress(bool isPressed) { onPress?.Invoke(gameObject, isPressed); }
 
     /// <summary>The object's listener, added when it has none.</summary>
     public static UIEventListener Get(GameObject go)

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>Lays its active children out in one row, cellWidth apart, placed by its pivot: from x = 0
-/// for a left pivot, centred on 0 for a middle one, ending at 0 for a right one.</summary>
+/// for TopLeft, centred on 0 for Center.</summary>
 public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
@@ -30,8 +30,7 @@ public class UIGrid : MonoBehaviour
         float shift;
         switch (pivot)
         {
-            case UIWidget.Pivot.Top: case UIWidget.Pivot.Center: case UIWidget.Pivot.Bottom: shift = 0.5f; break;
-            case UIWidget.Pivot.TopRight: case UIWidget.Pivot.Right: case UIWidget.Pivot.BottomRight: shift = 1f; break;
+            case UIWidget.Pivot.Center: shift = 0.5f; break;
             default: shift = 0f; break;
         }
         float x = -(children.Count - 1) * cellWidth * shift;
@@ -119,9 +118,6 @@ public class UICenterOnChild : MonoBehaviour
 {
     public float springStrength = 8f;
 
-    /// <summary>The object last centred on.</summary>
-    public GameObject centeredObject { get; private set; }
-
     /// <summary>Springs the panel above (this object's or a parent's) so that target sits at its
     /// centre: the panel's x and y become minus target's position in the panel's space.</summary>
     public void CenterOn(Transform target)
@@ -130,7 +126,6 @@ public class UICenterOnChild : MonoBehaviour
         while (t.GetComponent<UIPanel>() == null) t = t.parent;
         Vector3 dest = -t.InverseTransformPoint(target.position);
         dest.z = t.localPosition.z;
-        centeredObject = target.gameObject;
         SpringPanel.Begin(t.gameObject, dest, springStrength);
     }
 }

@@ -6,11 +6,8 @@ using UnityEngine;
 
 public class EventDelegate
 {
-    public delegate void Callback();
-
     readonly MonoBehaviour m_target;
     readonly string m_methodName;
-    readonly Callback m_callback;
 
     /// <summary>Calls the target's method of that name, private ones too.</summary>
     public EventDelegate(MonoBehaviour target, string methodName)
@@ -19,12 +16,9 @@ public class EventDelegate
         m_methodName = methodName;
     }
 
-    public EventDelegate(Callback call) { m_callback = call; }
-
     public void Execute()
     {
-        if (m_callback != null) m_callback();
-        else EngineHost.Call(m_target, m_methodName, null, false);
+        EngineHost.Call(m_target, m_methodName, null);
     }
 
     public static void Execute(List<EventDelegate> list)

@@ -4,22 +4,16 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { TopLeft, Center }
 
-    public int width = 100;
-    public int height = 100;
     public int depth;
     public Color color = Color.white;
-    public Pivot pivot = Pivot.Center;
 
     /// <summary>The alpha of the widget's color.</summary>
     public float alpha { get { return color.a; } set { color.a = value; } }
 
-    public void SetDimensions(int w, int h)
-    {
-        width = w;
-        height = h;
-    }
+    /// <summary>Nothing is drawn, so the size is not kept.</summary>
+    public void SetDimensions(int w, int h) { }
 
     /// <summary>Nothing is anchored here, so there is nothing to reset.</summary>
     public void ResetAnchors() { }

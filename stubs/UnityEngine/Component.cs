@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Component, Behaviour and MonoBehaviour (messages, coroutines, print).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -14,10 +13,7 @@ namespace UnityEngine
         public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { m_gameObject.SendMessage(methodName, value); }
 
         /// <summary>Called once a frame for the engine's own components (animation, navigation).</summary>
         internal virtual void EngineTick() { }
@@ -36,7 +32,7 @@ namespace UnityEngine
                 if (m_enabled == value) return;
                 bool live = m_awoken && gameObject.activeInHierarchy;
                 m_enabled = value;
-                if (live && this is MonoBehaviour mb) EngineHost.Call(mb, value ? "OnEnable" : "OnDisable", null, false);
+                if (live && this is MonoBehaviour mb) EngineHost.Call(mb, value ? "OnEnable" : "OnDisable", null);
             }
         }
 

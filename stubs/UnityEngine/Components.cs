@@ -77,10 +77,9 @@ namespace UnityEngine
     }
 
     /// <summary>Walks its transform in a straight line toward the destination at its speed each frame
-    /// while enabled and not stopped.</summary>
+    /// while enabled.</summary>
     public class NavMeshAgent : Behaviour
     {
-        bool m_stopped;
         bool m_hasPath;
 
         public float speed { get; set; } = 3.5f;
@@ -93,7 +92,7 @@ namespace UnityEngine
         {
             get
             {
-                if (!m_hasPath || m_stopped) return Vector3.zero;
+                if (!m_hasPath) return Vector3.zero;
                 Vector3 d = destination - transform.position;
                 return d.magnitude <= stoppingDistance ? Vector3.zero : d.normalized * speed;
             }
@@ -106,13 +105,12 @@ namespace UnityEngine
             return true;
         }
 
-        public void Resume() { m_stopped = false; }
-
-        public void Stop() { m_stopped = true; }
+        /// <summary>Nothing stops the agent, so there is nothing to resume.</summary>
+        public void Resume() { }
 
         internal override void EngineTick()
         {
-            if (!m_hasPath || m_stopped || !updatePosition) return;
+            if (!m_hasPath || !updatePosition) return;
             Vector3 d = destination - transform.position;
             float step = speed * Time.deltaTime;
             transform.position = d.magnitude <= step ? destination : transform.position + d.normalized * step;

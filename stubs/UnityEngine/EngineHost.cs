@@ -117,7 +117,7 @@ namespace UnityEngine
         /// <summary>Sends a message, such as OnApplicationPause or OnApplicationQuit, to every behaviour.</summary>
         public static void SendToAll(string message, params object[] args)
         {
-            foreach (MonoBehaviour b in Live()) Call(b, message, args, false);
+            foreach (MonoBehaviour b in Live()) Call(b, message, args);
         }
 
         /// <summary>One frame of Unity's player loop.</summary>
@@ -137,14 +137,14 @@ namespace UnityEngine
                 if (!b.m_started && b.isActiveAndEnabled && !b.m_destroyed)
                 {
                     b.m_started = true;
-                    Call(b, "Start", null, false);
+                    Call(b, "Start", null);
                 }
             }
             foreach (MonoBehaviour b in Live())
-                if (b.m_started && b.isActiveAndEnabled && !b.m_destroyed) Call(b, "Update", null, false);
+                if (b.m_started && b.isActiveAndEnabled && !b.m_destroyed) Call(b, "Update", null);
             ResumeCoroutines(false);
             foreach (MonoBehaviour b in Live())
-                if (b.m_started && b.isActiveAndEnabled && !b.m_destroyed) Call(b, "LateUpdate", null, false);
+                if (b.m_started && b.isActiveAndEnabled && !b.m_destroyed) Call(b, "LateUpdate", null);
             foreach (GameObject go in s_objects.ToArray())
             {
                 if (!go.activeInHierarchy) continue;
@@ -153,7 +153,7 @@ namespace UnityEngine
             }
             Labels.Clear();
             foreach (MonoBehaviour b in Live())
-                if (b.isActiveAndEnabled && !b.m_destroyed) Call(b, "OnGUI", null, false);
+                if (b.isActiveAndEnabled && !b.m_destroyed) Call(b, "OnGUI", null);
             s_typed = s_pressed = null;
             ResumeCoroutines(true);
 
@@ -215,14 +215,14 @@ namespace UnityEngine
             {
                 if (before.Contains(b)) continue;
                 if (!b.m_awoken) Awaken(b);
-                else if (b.enabled && b is MonoBehaviour mb) Call(mb, "OnEnable", null, false);
+                else if (b.enabled && b is MonoBehaviour mb) Call(mb, "OnEnable", null);
             }
             foreach (Behaviour b in before)
             {
                 if (after.Contains(b) || b.m_destroyed) continue;
                 if (b is MonoBehaviour mb)
                 {
-                    if (b.enabled) Call(mb, "OnDisable", null, false);
+                    if (b.enabled) Call(mb, "OnDisable", null);
                     mb.StopAllCoroutines();
                 }
             }
@@ -235,14 +235,14 @@ namespace UnityEngine
             b.m_awoken = true;
             if (b is MonoBehaviour mb)
             {
-                Call(mb, "Awake", null, false);
-                if (mb.enabled && !mb.m_destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable", null, false);
+                Call(mb, "Awake", null);
+                if (mb.enabled && !mb.m_destroyed && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable", null);
             }
         }
 
         /// <summary>Calls a method of the behaviour by name, private ones included; an IEnumerator result
         /// runs as a coroutine. Returns whether the behaviour has the method.</summary>
-        internal static bool Call(MonoBehaviour b, string method, object[] args, bool anyArgs)
+        internal static bool Call(MonoBehaviour b, string method, object[] args)
         {
             args = args ?? new object[0];
             Type type = b.GetType();
@@ -254,11 +254,6 @@ namespace UnityEngine
                 {
                     foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (m.Name == method && m.GetParameters().Length == args.Length) { mi = m; break; }
-                    if (mi == null && anyArgs && args.Length == 1)
-                    {
-                        foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                            if (m.Name == method && m.GetParameters().Length == 0) { mi = m; break; }
-                    }
                 }
                 s_methods[key] = mi;
             }
@@ -349,8 +344,8 @@ namespace UnityEngine
             if (obj is Transform) return;
             if (obj is MonoBehaviour mb && mb.m_awoken)
             {
-                if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable", null, false);
-                Call(mb, "OnDestroy", null, false);
+                if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable", null);
+                Call(mb, "OnDestroy", null);
                 mb.StopAllCoroutines();
             }
             obj.m_destroyed = true;
@@ -359,7 +354,7 @@ namespace UnityEngine
 
         /// <summary>Copies an object with its children and components; references inside the copied
         /// hierarchy point at the copies, as Unity's Instantiate does.</summary>
-        internal static Object Clone(GameObject src, Component wanted)
+        internal static Object Clone(GameObject src)
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CloneTree(src, map);
@@ -385,7 +380,7 @@ namespace UnityEngine
                 }
             }
             if (root.activeInHierarchy) ActivityChanged(root, new List<Behaviour>());
-            return wanted == null ? root : map[wanted];
+            return root;
         }
 
         static void MapList(IList list, Dictionary<Object, Object> map)

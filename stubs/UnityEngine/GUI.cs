@@ -22,14 +22,11 @@ namespace UnityEngine
         public static GUISkin skin { get; } = new GUISkin();
     }
 
-    public sealed class GUILayoutOption
-    {
-        internal float m_width;
-    }
+    public sealed class GUILayoutOption { }
 
     public static class GUILayout
     {
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption { m_width = width }; }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
         public static void BeginArea(Rect screenRect) { }
         public static void EndArea() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }

@@ -13,8 +13,6 @@ namespace UnityEngine
         internal bool m_keepOnLoad;
         readonly Transform m_transform;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool isAsset)
@@ -28,7 +26,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_transform; } }
-        public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public bool activeSelf { get { return m_active; } }
 
@@ -58,11 +55,8 @@ namespace UnityEngine
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
-                {
-                    if (req != null && GetComponent(req) == null)
-                        AddComponent(req == typeof(Collider) ? typeof(BoxCollider) : req);
-                }
+                if (GetComponent(rc.m_Type0) == null)
+                    AddComponent(rc.m_Type0 == typeof(Collider) ? typeof(BoxCollider) : rc.m_Type0);
             }
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
@@ -103,13 +97,13 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method on every MonoBehaviour of this object.</summary>
-        public void SendMessage(string methodName, object value = null)
+        public void SendMessage(string methodName)
         {
             bool received = false;
             foreach (Component c in m_components.ToArray())
             {
                 if (c is MonoBehaviour mb && !c.m_destroyed)
-                    received |= EngineHost.Call(mb, methodName, value == null ? new object[0] : new[] { value }, true);
+                    received |= EngineHost.Call(mb, methodName, null);
             }
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }

@@ -44,13 +44,10 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.m_keepOnLoad = true;
         }
 
+        /// <summary>Copies a GameObject, the only kind of object the game instantiates.</summary>
         public static Object Instantiate(Object original)
         {
-            if (original is GameObject go) return EngineHost.Clone(go, null);
-            if (original is Component c) return EngineHost.Clone(c.gameObject, c);
-            Object copy = (Object)original.MemberwiseClone();
-            copy.m_destroyed = false;
-            return copy;
+            return EngineHost.Clone((GameObject)original);
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }

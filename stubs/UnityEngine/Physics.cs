@@ -38,13 +38,12 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        /// <summary>Slab test against the box at the transform's position plus center.</summary>
+        /// <summary>Slab test against the box at the transform's position.</summary>
         internal override bool Intersect(Ray ray, out float distance)
         {
-            Vector3 c = transform.position + center;
+            Vector3 c = transform.position;
             float[] o = { ray.origin.x, ray.origin.y, ray.origin.z };
             float[] d = { ray.direction.x, ray.direction.y, ray.direction.z };
             float[] lo = { c.x - size.x / 2, c.y - size.y / 2, c.z - size.z / 2 };
@@ -84,7 +83,6 @@ namespace UnityEngine
 
         public int value { get { return m_Mask; } set { m_Mask = value; } }
 
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { m_Mask = intVal }; }
 
         /// <summary>Unity's built-in layers by name; any other name gets the next free user layer (8 on).</summary>

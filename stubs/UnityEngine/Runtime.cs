@@ -16,7 +16,7 @@ namespace UnityEngine
         public static int frameCount { get { return s_frameCount; } }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
@@ -73,7 +73,7 @@ namespace UnityEngine
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Ended }
 
     public struct Touch
     {
@@ -81,7 +81,7 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -210,11 +210,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
     }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 }

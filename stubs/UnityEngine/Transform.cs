@@ -42,8 +42,6 @@ namespace UnityEngine
 
         public int childCount { get { return m_children.Count; } }
 
-        public Transform GetChild(int index) { return m_children[index]; }
-
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
         /// <summary>Finds a descendant by a path of child names, inactive ones included.</summary>

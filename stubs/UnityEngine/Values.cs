@@ -8,10 +8,7 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")"; }
     }
 
@@ -34,7 +31,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return a * d; }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
         public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).magnitude < 1e-5f; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
@@ -132,7 +128,6 @@ namespace UnityEngine
     {
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
-        public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
     }
@@ -142,6 +137,5 @@ namespace UnityEngine
         static readonly System.Random s_random = new System.Random();
         /// <summary>An int from min up to max, exclusive.</summary>
         public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
-        public static float Range(float min, float max) { return min + (float)s_random.NextDouble() * (max - min); }
     }
 }
