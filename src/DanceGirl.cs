@@ -130,8 +130,8 @@ public class DanceGirl : MonoBehaviour {
     {
         AnimatorStateInfo _aniinfo = _dancegirl.GetCurrentAnimatorStateInfo(0);
         // Saves how far the clip had played so the replay resumes there. On looping clips this
-        // counts past 1, so 1.4 means one pass plus 40%.
-        _current_normaltime = _aniinfo.normalizedTime;
+        // counts past 1, so only the part of the current pass is kept: 1.4 resumes at 40%.
+        _current_normaltime = _aniinfo.normalizedTime % 1;
         _dancegirl.SetTrigger("Miss");
     }
 }

@@ -73,7 +73,7 @@ public class EatFoodUIController_DiningRoom : MonoBehaviour
             GameObject NoFoodUIObject = Instantiate(NoFoodUI) as GameObject;
             NoFoodUIObject.transform.parent = transform;
             NoFoodUIObject.transform.localPosition = new Vector3(0, 0, 80);
-            NoFoodUIObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            NoFoodUIObject.transform.localRotation = Quaternion.identity;
             NoFoodUIObject.transform.localScale = new Vector3(1, 1, 1);
 
             GetComponent<UIGrid>().pivot = UIWidget.Pivot.Center;
@@ -110,7 +110,7 @@ public class EatFoodUIController_DiningRoom : MonoBehaviour
             GameObject FoodUIObject = Instantiate(FoodUI) as GameObject;
             FoodUIObject.transform.parent = transform;
             FoodUIObject.transform.localPosition = ItemPosition;
-            FoodUIObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+            FoodUIObject.transform.localRotation = Quaternion.identity;
             FoodUIObject.transform.localScale = new Vector3(1, 1, 1);
 
             String FoodSpriteName = petitem.GetResourceId();

@@ -37,7 +37,7 @@ public class FoodPictureShow_DiningRoom : MonoBehaviour
         GameObject FoodUIObject = Instantiate(FoodUI) as GameObject;
         FoodUIObject.transform.parent = FoodUIGrid.transform;
         FoodUIObject.transform.localPosition = new Vector3(0, 0, 0);
-        FoodUIObject.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        FoodUIObject.transform.localRotation = Quaternion.identity;
         FoodUIObject.transform.localScale = new Vector3(1, 1, 1);
 
         GameObject foodpicture = FoodUIObject.transform.Find("Control - Colored Button").gameObject;

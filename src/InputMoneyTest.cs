@@ -13,11 +13,12 @@ public class InputMoneyTest : MonoBehaviour
 
     public void InputMoney()
     {
-        // Adds only when the amount is not negative and the total stays at most 9999; the input
-        // closes in either case.
-        if (0 <= int.Parse(UIMoneyInput.value) && int.Parse(UIMoneyInput.value) + DALPetExp.GetCoinCount() <= 9999)
+        // Adds only when the amount is a number, not negative, and the total stays at most 9999;
+        // the input closes in either case.
+        int money;
+        if (int.TryParse(UIMoneyInput.value, out money) && 0 <= money && money + DALPetExp.GetCoinCount() <= 9999)
         {
-            DALPetExp.AddCoin(int.Parse(UIMoneyInput.value));
+            DALPetExp.AddCoin(money);
         }
 
         UIMoneyInput.gameObject.SetActive(false);

@@ -102,15 +102,16 @@ public class LevelUp_UIController : MonoBehaviour
         Transform _from = transform.FindChild("LevelupunlockItems - " + (CurrentLevel - 1 < 1 ? 1 : CurrentLevel - 1));
         // At level 1 start and target are the same item, so the start is lowered 0.2 and the
         // figure still moves.
+        Vector3 _fromPosition = _from.position;
         if (CurrentLevel == 1)
         {
-            _from.position = _from.position - new Vector3(0,0.2f,0);
+            _fromPosition = _fromPosition - new Vector3(0,0.2f,0);
         }
         
         print(_from);
         if (UplevelController.NewLevelUp)
         {
-            PersonMove.transform.position = _from.position + new Vector3(0, 0.2f, 0);
+            PersonMove.transform.position = _fromPosition + new Vector3(0, 0.2f, 0);
 
             TweenPosition temp = PersonMove.GetComponent<TweenPosition>();
             if (temp != null)

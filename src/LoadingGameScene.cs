@@ -51,6 +51,11 @@ public class LoadingGameScene : MonoBehaviour
         GoogleMobileAd.ShowInterstitialAd();
     }
 
+    void OnDestroy()
+    {
+        GoogleMobileAd.OnInterstitialLoaded -= HandleOnInterstitialLoaded;
+    }
+
     /// <summary>
     /// Activation is held back while the bar rises in 0.01 steps, one per frame. Loading stops at
     /// 0.9, so the bar is filled to 1 before the scene is allowed to switch.
@@ -72,6 +77,7 @@ public class LoadingGameScene : MonoBehaviour
                 SetLoadingPercentage(displayProgress);
                 yield return new  WaitForEndOfFrame();
             }
+            yield return new WaitForEndOfFrame();
         }
 
         toProgress = 1f;

@@ -336,7 +336,7 @@ void TouchEnd(Vector3 point)
 				if (Physics.Raycast (ray, out hitInfo,
 				                    50f, openScene.value) && 
 				    hitInfo.collider.gameObject == gameObject) {
-						if (CurrentScenePage != null) {
+						if (CurrentScenePage != string.Empty) {
                 DAL.DALPetInfo.CurrentPage = CurrentScenePage;
             }
             ToOtherScene ();

@@ -397,8 +397,8 @@ public class UIStatusController : MonoBehaviour
         Debug.LogWarning("share screen shot ...");
         UM_ShareUtility.ShareMedia("Title", "Some text to share", tex);
 
-        // Each Find call throws if no object named SleepSceneModifier exists in the scene.
-        if(GameObject.Find("SleepSceneModifier").GetComponent<FadeIn>() != null)
+        // A scene with no object named SleepSceneModifier gets no fade.
+        if(GameObject.Find("SleepSceneModifier") != null && GameObject.Find("SleepSceneModifier").GetComponent<FadeIn>() != null)
             GameObject.Find("SleepSceneModifier").GetComponent<FadeIn>().StartFadeIn(1.0f);
 
         // Destroy it

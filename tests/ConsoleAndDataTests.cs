@@ -120,6 +120,12 @@ public class DataLayerTests
         Assert.True(Item("I_dress_red").IsActive());
         Assert.True(Item("I_banana").IsUnlock() && Item("I_banana").IsNewUnlock());
         Assert.False(Item("I_cake").IsUnlock());
+
+        // With no save file this is the first play; with one it is not.
+        Assert.False(DALPetInfo.IsFirstTimePlay());
+        File.Delete(Path.Combine(Game.SaveDir, "talkingfriend"));
+        DALPetInfo.ReLoad();
+        Assert.True(DALPetInfo.IsFirstTimePlay());
     }
 
     [Fact]

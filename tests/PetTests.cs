@@ -315,8 +315,14 @@ public class PetTests
         EngineHost.Run(1.1f);
         Assert.True(Anim(ani).IsName("Dance1"));
         Assert.InRange(Anim(ani).normalizedTime, at, at + 0.15f);
+        // A miss after more than one pass of the looping clip replays from within the pass.
+        ani.Play("Dance1", 0, 1.4f);
+        Object.FindObjectOfType<DanceGirl>().PlayMiss();
+        EngineHost.Run(1.1f);
+        Assert.True(Anim(ani).IsName("Dance1"));
+        Assert.InRange(Anim(ani).normalizedTime, 0.4f, 0.55f);
 
-        EngineHost.Run(27.8f); // 35.2 s
+        EngineHost.Run(26.7f); // 35.2 s
         Assert.True(Anim(ani).IsName("Win"));
         EngineHost.Run(3f);
         Assert.Equal(DanceControl.DanceState.DanceEnd, dc.GetCurrentState());

@@ -216,6 +216,13 @@ public class StatusTests
         Assert.InRange(cover.alpha, 0.4f, 0.6f);
         Game.Frames(16);
         Assert.True(cover == null);
+
+        // A room with no SleepSceneModifier shares with no fade.
+        UnityEngine.Object.Destroy(fade.gameObject);
+        Game.Frames(1);
+        h.ShareScreenShot();
+        Game.Frames(1);
+        Assert.Equal(2, UM_ShareUtility.Shared.Count);
     }
 
     // Job 6: coins from status rises.
@@ -345,6 +352,20 @@ public class StatusTests
 
         s_rewards.ButtonShare();
         Assert.Contains("play.google.com", Assert.Single(UM_ShareUtility.Shared).text);
+    }
+
+    [Fact]
+    public void LevelUp_ToLevelOneFigureWalksUpFromItsItem()
+    {
+        GameObject[] built = RegisterLevelUpScenes();
+        M<UplevelController>();
+        DALPetExp.AddEXP(12);
+        Game.Frames(60);
+        Assert.Equal("LevelUp_Scene", Scene());
+        Game.Frames(45);
+        Transform ui = built[0].transform;
+        Assert.Equal(new Vector3(100, 0, 0), ui.Find("LevelupunlockItems - 1").localPosition);
+        Assert.Equal(new Vector3(100, 0.2f, 0), ui.Find("PersonMove").localPosition);
     }
 
     [Fact]

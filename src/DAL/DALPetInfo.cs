@@ -29,8 +29,8 @@ namespace DAL
         public static DateTime GameStartTime = DateTime.Now;
         public static DateTime LastGameQuitTime = DateTime.Now;
         /// <summary>
-        /// Doubles as the first-play flag: a value of exactly 0 means first play. The start value
-        /// of 0.1 makes a fresh run count as not first play until a load or a quit changes it.
+        /// Doubles as the first-play flag: a value of exactly 0 means first play. A run with no save
+        /// file sets it to 0; otherwise the start value of 0.1 counts as not first play.
         /// </summary>
         public static float LastGameHours = 0.1f;
         /// <summary>
@@ -133,7 +133,8 @@ namespace DAL
         public static string SetPetName(string name)
         {
             // Any value is stored and saved as given, including null or empty. Reads fall back to
-            // the default name.
+            // the default name. The save is read first, so its load does not overwrite the new name.
+            Load();
             DALPetInfo.PetName = name;
             Save();
             return DALPetInfo.PetName;
@@ -170,6 +171,7 @@ namespace DAL
         {
             // Setters for the current scene and sleep state only change memory. They reach the
             // file on the next save triggered by another method.
+            Load();
             s_m_currentScene = sceneName;
         }
         /// <summary>
@@ -186,6 +188,7 @@ namespace DAL
         /// </summary>
         public static void SetSleeping(bool isSleeping)
         {
+            Load();
             s_m_isSleeping = isSleeping;
         }
         /// <summary>
@@ -262,6 +265,7 @@ namespace DAL
             LitJson.JsonData jd = DBJsonStorage.LoadConfig(FILE_PATH);
             if (jd == null)
             {
+                DALPetInfo.LastGameHours = 0;
                 Save();
             }
             else

@@ -331,9 +331,8 @@ namespace DAL
             {
                 if (isSleeping && ps.StatusID == S_sleep)
                 {
-                    // This rise is scaled by the experience factor. The falls below use the time
-                    // factor.
-                    if (ps.AddValue(ps.IncreaseRatio * minutes * DALPetInfo.DebugGameExpFactor) != 0)
+                    // This rise is scaled by the time factor, as are the falls below.
+                    if (ps.AddValue(ps.IncreaseRatio * minutes * DALPetInfo.DebugGameTimeFactor) != 0)
                     {
                         isChanged = true;
                     }
